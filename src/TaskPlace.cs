@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TaskPlace : MonoBehaviour
+{
+    public GameObject panel;
+}

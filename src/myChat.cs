@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class myChat
+{
+    public string senderId;
+
+    public string content;
+}
