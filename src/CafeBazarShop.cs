@@ -27,7 +27,7 @@ public class CafeBazarShop : MonoBehaviour
         ConnectToBazar();
 
 
-        StartCoroutine(GetData_Corutine_Products("http://203.0.113.10:3000/store?uniqueId=" + SocketIOComponent.instance.uniqueId+"&store=bazar"));
+        StartCoroutine(GetData_Corutine_Products(GetInfo.serverAddress + "/store?uniqueId=" + SocketIOComponent.instance.uniqueId+"&store=bazar"));
     }
     private async void ConnectToBazar()
     {

@@ -4,6 +4,7 @@ using RTLTMPro;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Fa = System.Collections.Fa;
 
 public class Chat : MonoBehaviour
 {

@@ -73,7 +73,7 @@ public class Cooldown : MonoBehaviour
             {
                 // The lock follows the use button's activity every frame, so the overlay appears
                 // and disappears as it switches to and from Report.
-                if (Manager.Instance.mainPlayerAction.useButton.activity == Emergency.Activity.Report)
+                if (Manager.Instance.mainPlayerAction.useButton.activity == PlayerMovement.Actions.Report)
                 {
                     Manager.Instance.mainPlayerAction.useButton.GetComponent<JoyButton>().disabled = true;
                     for (var i = 0; i < locker.Length; i++)

@@ -17,7 +17,8 @@ using TapsellPlusSDK;
 
 public class GetInfo : MonoBehaviour
 {
-    public static string serverAddress;
+    public static string serverAddress = "http://203.0.113.10:3000";
+    public static string socketAddress = "ws://203.0.113.11:3001";
     public static string playerName;
     public string notificationKey;
     [SerializeField]
@@ -235,7 +236,7 @@ public class GetInfo : MonoBehaviour
             playerName = playerNameUi.text;
             SocketIOComponent.playerNameWeb nameWeb = new SocketIOComponent.playerNameWeb() { uniqueId = SocketIOComponent.instance.uniqueId, name = playerNameUi.text };
             string jsonName = JsonUtility.ToJson(nameWeb);
-            StartCoroutine(SocketIOComponent.instance.PutData_Corutine("http://203.0.113.10:3000/name", jsonName));
+            StartCoroutine(SocketIOComponent.instance.PutData_Corutine(GetInfo.serverAddress + "/name", jsonName));
 
             return true;
         }

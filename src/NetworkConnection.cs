@@ -10,4 +10,9 @@ public class NetworkConnection : MonoBehaviour
     float Timer;
     string json;
     public bool firstTime;
+
+    void Awake()
+    {
+        instance = this;
+    }
 }

@@ -11,7 +11,6 @@ using TMPro;
 using DG.Tweening;
 using Newtonsoft.Json;
 using TapsellPlusSDK;
-using cim.Core;
 
 public class SocketIOComponent : MonoBehaviour
 {
@@ -136,7 +135,7 @@ public class SocketIOComponent : MonoBehaviour
         uniqueId = SystemInfo.deviceUniqueIdentifier;
         instance = this;
         skinsManager.LoadHat();
-        StartCoroutine(Get_Punishment_Item("http://203.0.113.10:3000/fine?uniqueId=" + uniqueId));
+        StartCoroutine(Get_Punishment_Item(GetInfo.serverAddress + "/fine?uniqueId=" + uniqueId));
     }
 
     IEnumerator Get_Punishment_Item(string uri)
@@ -295,11 +294,11 @@ public class SocketIOComponent : MonoBehaviour
                             if(SceneManager.GetActiveScene().name=="Intro"){
                                 if (PlayerPrefs.GetInt("haveRead") == 0)
                                 {
-                                    StartCoroutine(GetData_Corutine_Notification("http://203.0.113.10:3000/notification?uniqueId=" + uniqueId));
+                                    StartCoroutine(GetData_Corutine_Notification(GetInfo.serverAddress + "/notification?uniqueId=" + uniqueId));
                                 }
                                 else
                                 {
-                                    StartCoroutine(GetData_Corutine_Notification("http://203.0.113.10:3000/notification?uniqueId=" + uniqueId));
+                                    StartCoroutine(GetData_Corutine_Notification(GetInfo.serverAddress + "/notification?uniqueId=" + uniqueId));
                                 }
                             }
                             break;
@@ -326,11 +325,11 @@ public class SocketIOComponent : MonoBehaviour
     }
     public void getShopData()
     {
-        StartCoroutine(GetData_Corutine_Shop("http://203.0.113.10:3000/product?uniqueId=" + uniqueId));
+        StartCoroutine(GetData_Corutine_Shop(GetInfo.serverAddress + "/product?uniqueId=" + uniqueId));
     }
     public void getInventoryData()
     {
-        StartCoroutine(GetData_Corutine_Wardrope("http://203.0.113.10:3000/asset?uniqueId=" + uniqueId));
+        StartCoroutine(GetData_Corutine_Wardrope(GetInfo.serverAddress + "/asset?uniqueId=" + uniqueId));
     }
     public void Connect()
     {
@@ -339,10 +338,10 @@ public class SocketIOComponent : MonoBehaviour
         count = true;
         loadingBar.fillAmount = 0.1f;
         connectionPercent.text = "10%";
-        socket = new SocketIO("ws://203.0.113.11:3001/socket.io/?EIO=4&transport=websocket", 3000, 3000);
+        socket = new SocketIO(GetInfo.socketAddress + "/socket.io/?EIO=4&transport=websocket", 3000, 3000);
         socket.OnOpen += () =>
         {
-            StartCoroutine(GetData_Corutine("http://203.0.113.10:3000/user?uniqueId=" + uniqueId));
+            StartCoroutine(GetData_Corutine(GetInfo.serverAddress + "/user?uniqueId=" + uniqueId));
             connected = true;
         };
         socket.OnConnectFailed += () =>
@@ -678,7 +677,7 @@ public class SocketIOComponent : MonoBehaviour
 
     public void GetPlayerData()
     {
-        StartCoroutine(GetData_Corutine("http://203.0.113.10:3000/user?uniqueId=" + uniqueId));
+        StartCoroutine(GetData_Corutine(GetInfo.serverAddress + "/user?uniqueId=" + uniqueId));
     }
     IEnumerator GetData_Corutine_Shop(string uri)
     {
@@ -852,7 +851,7 @@ public class SocketIOComponent : MonoBehaviour
         count = true;
         loadingBar.fillAmount = 0.7f;
         connectionPercent.text = "70%";
-        string uri = "http://203.0.113.10:3000/user";
+        string uri = GetInfo.serverAddress + "/user";
         WWWForm form = new WWWForm();
         form.AddField("uniqueId", uniqueId);
         form.AddField("store", store);
@@ -873,11 +872,11 @@ public class SocketIOComponent : MonoBehaviour
             {
                 if (PlayerPrefs.GetInt("haveRead") == 0)
                 {
-                    StartCoroutine(GetData_Corutine_Notification("http://203.0.113.10:3000/notification?uniqueId=" + uniqueId));
+                    StartCoroutine(GetData_Corutine_Notification(GetInfo.serverAddress + "/notification?uniqueId=" + uniqueId));
                 }
                 else
                 {
-                    StartCoroutine(GetData_Corutine_Notification("http://203.0.113.10:3000/notification?uniqueId=" + uniqueId));
+                    StartCoroutine(GetData_Corutine_Notification(GetInfo.serverAddress + "/notification?uniqueId=" + uniqueId));
                 }
             }
             string data = JsonUtility.FromJson<string>(request.downloadHandler.text);
@@ -886,7 +885,7 @@ public class SocketIOComponent : MonoBehaviour
     }
     public IEnumerator PostData_Corutine_id(string playerId)
     {
-        string uri = "http://203.0.113.10:3000/id-user";
+        string uri = GetInfo.serverAddress + "/id-user";
         WWWForm form = new WWWForm();
         form.AddField("uniqueId", uniqueId);
         form.AddField("socketId", playerId);
@@ -907,7 +906,7 @@ public class SocketIOComponent : MonoBehaviour
     }
     public IEnumerator PostData_Chat(string toReportID, string chat)
     {
-        string uri = "http://203.0.113.10:3000/report";
+        string uri = GetInfo.serverAddress + "/report";
         WWWForm form = new WWWForm();
         form.AddField("uniqueId", uniqueId);
         form.AddField("uniqueIdToReport", toReportID);
@@ -926,7 +925,7 @@ public class SocketIOComponent : MonoBehaviour
     }
     IEnumerator PostReferral_Corutine()
     {
-        string uri = "http://203.0.113.10:3000/referral";
+        string uri = GetInfo.serverAddress + "/referral";
         WWWForm form = new WWWForm();
         form.AddField("uniqueId", uniqueId);
         form.AddField("referralBy", setFriendCode.text);
@@ -947,7 +946,7 @@ public class SocketIOComponent : MonoBehaviour
     public IEnumerator Buy_Request_Corutine(string productId, string purchaseToken)
     {
         shopping = true;
-        string uri = "http://203.0.113.10:3000/buy";
+        string uri = GetInfo.serverAddress + "/buy";
         WWWForm form = new WWWForm();
         form.AddField("purchaseToken", purchaseToken);
         form.AddField("productId", productId);
@@ -971,7 +970,7 @@ public class SocketIOComponent : MonoBehaviour
     }
     public IEnumerator UnbanRequest(string productId, string purchaseToken)
     {
-        string uri = "http://203.0.113.10:3000/fine";
+        string uri = GetInfo.serverAddress + "/fine";
         WWWForm form = new WWWForm();
         form.AddField("purchaseToken", purchaseToken);
         form.AddField("productId", productId);
@@ -996,7 +995,7 @@ public class SocketIOComponent : MonoBehaviour
     public IEnumerator Shop_Request_Corutine(string productId, GameObject item)
     {
         shopping = true;
-        string uri = "http://203.0.113.10:3000/store-buy";
+        string uri = GetInfo.serverAddress + "/store-buy";
         WWWForm form = new WWWForm();
         form.AddField("productId", productId);
 

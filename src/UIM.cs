@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using Color = UnityEngine.Color;
 using Application = UnityEngine.Application;
 using RTLTMPro;
+using Fa = System.Collections.Fa;
 
 public class UIM : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 /*
- * Watches each frame for a miniCoin-tagged object, logging its name while one exists and stopping
- * the check once none is found.
+ * Watches each frame for a miniCoin-tagged object, logging its name while one exists; once none is
+ * found, it reports the mini-game completed and stops the check.
  */
 using UnityEngine;
 
@@ -17,6 +17,7 @@ public class cheekMissionOfCharghesh : MonoBehaviour
                 Debug.Log(coin.name);
             if(coin == null)
             {
+                GetComponent<CheckMiniGame>().GameCompleted();
                 cheek = false;
             }
         }

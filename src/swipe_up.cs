@@ -14,7 +14,8 @@ public class swipe_up : MonoBehaviour
     public bool cheekMission;
     private void Awake()
     {
-       
+        m_RectTransform = GetComponent<RectTransform>();
+        m_YAxis = m_RectTransform.anchoredPosition.y;
     }
 
     public void test(float newvalue)
