@@ -47,6 +47,10 @@ namespace Example
             Button start = Ui<Button>("StartButton", ui.adminPanel.transform);
             start.onClick.AddPersistentListener(manager, "StartGame");
             ui.startGameButton = start.gameObject;
+            GameObject colours = Ui("Colours", lobby);
+            colours.AddComponent<ColorPallete>();
+            foreach (var (name, colour) in new[] { ("Red", Color.red), ("Blue", Color.blue), ("Green", Color.green) })
+                Ui<NewBehaviourScript>(name, colours.transform).myColor = colour;
 
             // Play: joystick and buttons.
             GameObject gameplay = Ui("Gameplay", canvas);

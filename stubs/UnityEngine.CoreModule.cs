@@ -171,7 +171,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [NonSerialized] internal bool enabledFlag = true;
+        internal bool enabledFlag = true;
         public bool enabled
         {
             get { return enabledFlag; }
@@ -631,7 +631,10 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, object> extras = new Dictionary<string, object>();
         public AndroidJavaObject(string className, params object[] args) { }
-        public T GetStatic<T>(string fieldName) { return (T)(object)fieldName; }
+        public T GetStatic<T>(string fieldName)
+        {
+            return typeof(T) == typeof(string) ? (T)(object)fieldName : (T)(object)new AndroidJavaObject(fieldName);
+        }
         public T Call<T>(string methodName, params object[] args)
         {
             if (methodName == "putExtra") extras[(string)args[0]] = args[1];

@@ -180,9 +180,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Clears the whole engine: scene, assets, prefs, time, queues.</summary>
+        /// <summary>What goes with the engine when it is cleared, such as open sockets.</summary>
+        internal static event Action Resetting;
+
+        /// <summary>Clears the whole engine: scene, assets, prefs, time, queues, sockets.</summary>
         public static void Reset()
         {
+            Resetting?.Invoke();
+            Resetting = null;
             foreach (GameObject root in roots.ToList()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear();
             contacts.Clear(); frameTasks.Clear(); created.Clear(); persistent.Clear();

@@ -4,7 +4,7 @@
 // and wardrobe, the store's diamond packs, fines, reports and referrals; rooms to host and join,
 // the room list, the events of a match passed on to its players, and the end of a match.
 // Ports: GAME_HTTP_PORT (3000) and GAME_SOCKET_PORT (3001); GAME_TASKS is each crew member's
-// task count (3). GAME_SEED makes its random choices repeatable: the codes of hosted rooms, and
+// task count (3), GAME_O2_TIMER the seconds to repair the oxygen (30). GAME_SEED makes its random choices repeatable: the codes of hosted rooms, and
 // the imposters of each start by the seed and the number of players, in the order they joined.
 'use strict';
 const http = require('http');
@@ -55,7 +55,7 @@ const referrals = [];
 const rooms = new Map();
 const COLORS = [[1, 0, 0], [0, 0, 1], [0, 1, 0], [1, 1, 0], [1, 0.5, 0], [0.6, 0, 1], [0, 1, 1], [1, 0.4, 0.7], [1, 1, 1], [0.4, 0.2, 0]];
 const TIMERS = { killCooldown: 20, meetCooldown: 15, sabotageCooldown: 30, startSabotageCooldown: 10, startMeetCooldown: 10,
-  startKillCooldown: 10, voteTimer: 15, DiscussionTimer: 15, doorsCooldown: 20, o2Timer: 30 };
+  startKillCooldown: 10, voteTimer: 15, DiscussionTimer: 15, doorsCooldown: 20, o2Timer: Number(process.env.GAME_O2_TIMER || 30) };
 
 function code(length, letters, random = Math.random) {
   let s = '';
@@ -220,14 +220,13 @@ function end(room, impostersWin) {
   io.to(room.id).emit('end', impostersWin);
 }
 
+// After a death or a player leaving: no imposter left, or as many imposters as living crew.
 function checkEnd(room) {
   if (!room.started || room.ended) return;
   const alive = [...room.players.values()].filter(p => !p.isDead);
   const imposters = alive.filter(p => p.isImposter).length;
-  const crew = alive.length - imposters;
   if (imposters === 0) return end(room, false);
-  if (imposters >= crew) return end(room, true);
-  if (room.tasksTotal > 0 && room.tasksDone >= room.tasksTotal) end(room, false);
+  if (imposters >= alive.length - imposters) end(room, true);
 }
 
 function start(room) {
@@ -273,7 +272,7 @@ io.on('connection', socket => {
       if (!room.started || room.ended) return;
       if (name === 'kill' && room.players.has(d.id)) room.players.get(d.id).isDead = true;
       if (name === 'killByVote' && room.players.has(d.id)) room.players.get(d.id).isDead = true;
-      if (name === 'task' && me && !me.isImposter) room.tasksDone++;
+      if (name === 'task' && me && !me.isImposter && ++room.tasksDone >= room.tasksTotal) end(room, false);
       if (name === 'o2Off') {
         room.o2Fixed.clear();
         clearTimeout(room.o2Timer);
@@ -283,7 +282,7 @@ io.on('connection', socket => {
         room.o2Fixed.add(d.o2Position);
         if (room.o2Fixed.size >= 2) clearTimeout(room.o2Timer);
       }
-      if (['kill', 'killByVote', 'task'].includes(name)) checkEnd(room);
+      if (name === 'kill' || name === 'killByVote') checkEnd(room);
     });
   }
   socket.on('disconnect', () => {
