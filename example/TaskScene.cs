@@ -55,6 +55,7 @@ namespace Example
             security.taskPanel = Panel("SecurityPanel", canvas, true);
             security.taskPanel.tag = "Security";
             security.taskPanel.GetComponent<CheckMiniGame>().lights = manager.uiInstance.LightsLobby;
+            security.taskPanel.GetComponent<CheckMiniGame>().taskPlace = security.gameObject;
 
             ElectricalDoor doors = World("ElectricalDoor", map, 0, -8).AddComponent<ElectricalDoor>();
             doors.activated = true;
@@ -160,7 +161,7 @@ namespace Example
             GameObject panel = Panel("CardPanel");
             swipeTask game = panel.AddComponent<swipeTask>();
             swipeCard card = Ui<swipeCard>("Card", panel.transform);
-            card.transform.localPosition = new Vector3(-300, -200, 0);
+            card.transform.localPosition = new Vector3(-300, -3, 0);
             card.gameObject.AddComponent<BoxCollider2D>().enabled = false;
             card.pointToGo = Ui("Reader", panel.transform).transform;
             card.pointToGo.localPosition = new Vector3(-300, 0, 0);
@@ -253,7 +254,7 @@ namespace Example
                 GameObject rubbish = World("Rubbish" + (i + 1), panel.transform, -2 + 2 * i, 1);
                 rubbish.tag = "rubbish";
                 rubbish.AddComponent<Rigidbody2D>();
-                rubbish.AddComponent<BoxCollider2D>().isTrigger = true;
+                rubbish.AddComponent<BoxCollider2D>();
                 rubbish.AddComponent<Rubbish>();
             }
             GameObject bin = World("Bin", panel.transform, 0, -3);
@@ -306,7 +307,9 @@ namespace Example
                 game.radar[i] = s;
             }
             game.indicator = Ui("Indicator", panel.transform);
-            Ui<Lighter>("Lighter", panel.transform).gameObject.AddComponent<Image>();
+            Lighter lighter = Ui<Lighter>("Lighter", panel.transform);
+            lighter.gameObject.AddComponent<Image>();
+            lighter.lightOn = true;
             return panel;
         }
 

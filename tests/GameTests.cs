@@ -156,6 +156,8 @@ namespace Game.Tests
             Assert.Equal(Of(imposter).myData.color, Find("KilledBy/Killer").GetComponent<Image>().color);
             Assert.NotNull(GameObject.Find("Body(Clone)"));
             Assert.True(Active("VisionAll"));
+            Assert.Throws<System.ArgumentException>(() => Find("VisionAll/BlackMask1"));
+            Assert.Equal(-3.7f, Find("VisionAll/OthersMask1").transform.localPosition.y);
         }
 
         [Fact]
