@@ -1,8 +1,8 @@
 // A user's taps, typed one a line: what the engine would pass to the scripts from the screen,
 // the keyboard, the physics and the animations. Objects are named by their path in the scene
 // (Canvas/MainMenu/Coins, or its end, MainMenu/Coins; Cards/PlayerCard(Clone)[1] for the second
-// of several), or @Name for the player of that name (@me for the local one), followed by a path
-// inside it.
+// of several, Cards/PlayerCard(Clone){Bob} for the one showing Bob), or @Name for the player of
+// that name (@me for the local one), followed by a path inside it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -104,14 +104,15 @@ namespace Example
                     .FirstOrDefault(g => g != player.gameObject && (PathOf(g) + "/").Contains("/" + parts[1] + "/"));
                 return inside ?? throw new ArgumentException("no " + parts[1] + " in " + parts[0]);
             }
-            Match indexed = Regex.Match(path, @"^(.*?)\[(\d+)\](?:/(.*))?$");
+            Match indexed = Regex.Match(path, @"^(.*?)(?:\[(\d+)\]|\{([^}]*)\})(?:/(.*))?$");
             string wanted = indexed.Success ? indexed.Groups[1].Value : path;
             var matches = PlayerLoop.AllObjects().Where(g => g && (PathOf(g) == wanted || PathOf(g).EndsWith("/" + wanted))).ToList();
-            GameObject found = indexed.Success ? matches.ElementAtOrDefault(int.Parse(indexed.Groups[2].Value))
-                : matches.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
-            if (found != null && indexed.Success && indexed.Groups[3].Success)
+            GameObject found = !indexed.Success ? matches.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault()
+                : indexed.Groups[2].Success ? matches.ElementAtOrDefault(int.Parse(indexed.Groups[2].Value))
+                : matches.FirstOrDefault(g => g.GetComponentsInChildren<IShownText>(true).Any(t => t.Shown == indexed.Groups[3].Value));
+            if (found != null && indexed.Success && indexed.Groups[4].Success)
                 found = found.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject)
-                    .FirstOrDefault(g => PathOf(g).EndsWith(PathOf(found) + "/" + indexed.Groups[3].Value));
+                    .FirstOrDefault(g => PathOf(g).EndsWith(PathOf(found) + "/" + indexed.Groups[4].Value));
             return found ?? throw new ArgumentException("no object at " + path);
         }
 
@@ -153,7 +154,8 @@ namespace Example
         static void Look(GameObject g, int depth)
         {
             string text = string.Join("; ", g.GetComponents<IShownText>().Select(t => t.Shown).Where(t => t != ""));
-            string at = g.transform is RectTransform ? "" : " at " + g.transform.position;
+            float turn = g.transform.localRotation.eulerAngles.z;
+            string at = (g.transform is RectTransform ? "" : " at " + g.transform.position) + (Math.Abs(turn) > 0.5f ? " turned " + Math.Round(turn) : "");
             Console.WriteLine(new string(' ', depth * 2) + g.name + at + (g.activeSelf ? "" : " (hidden)") + (text != "" ? ": " + text : ""));
             if (depth < 4)
                 foreach (Transform child in g.transform) Look(child.gameObject, depth + 1);

@@ -1,7 +1,8 @@
 // The start: does the engine's part and no more. It points the scripts at the server (GAME_HTTP,
 // GAME_SOCKET; the stand-in on 127.0.0.1 by default), registers the assets and the two scenes,
 // loads scene 0 and runs the frame loop, with a user's taps typed on standard input (see
-// Commands.Help). It stops after "quit", or when the input ends and its last wait is over.
+// Commands.Help). GAME_DEVICE names the device, GAME_SEED seeds the engine's Random so that a
+// typed session repeats. It stops after "quit", or when the input ends and its last wait is over.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -23,6 +24,8 @@ namespace Example
         public static void Main()
         {
             Setup();
+            string seed = Environment.GetEnvironmentVariable("GAME_SEED");
+            if (seed != null) UnityEngine.Random.InitState(int.Parse(seed));
             PlayerLoop.LoadScene(0);
             var typed = new BlockingCollection<string>();
             new Thread(() =>
