@@ -14,13 +14,7 @@ namespace TMPro
         public string text
         {
             get { return shown; }
-            set
-            {
-                value = value ?? "";
-                if (shown == value) return;
-                shown = value;
-                PlayerLoop.ShownText(this, value);
-            }
+            set { PlayerLoop.Change(ref shown, value, this); }
         }
     }
 
@@ -40,14 +34,7 @@ namespace TMPro
         public string text
         {
             get { return content; }
-            set
-            {
-                value = value ?? "";
-                if (content == value) return;
-                content = value;
-                PlayerLoop.ShownText(this, value);
-                onValueChanged.Invoke(value);
-            }
+            set { if (PlayerLoop.Change(ref content, value, this)) onValueChanged.Invoke(content); }
         }
 
         /// <summary>Keys typed into the field, one at a time.</summary>

@@ -513,6 +513,16 @@ namespace UnityEngine
             Print("shown", go.Path() + (texts.Count > 0 ? "  { " + string.Join("; ", texts) + " }" : ""));
         }
 
+        /// <summary>Sets a shown text, printing it if it changed; tells whether it did.</summary>
+        internal static bool Change(ref string current, string value, Component c)
+        {
+            value = value ?? "";
+            if (current == value) return false;
+            current = value;
+            ShownText(c, value);
+            return true;
+        }
+
         internal static void ShownText(Component c, string text)
         {
             if (Printing && !building && c.go != null && InScene(c.go) && c.go.activeInHierarchy) Print("text", c.go.Path() + " = " + text);

@@ -166,13 +166,7 @@ namespace UnityEngine.UI
         public virtual string text
         {
             get { return shown; }
-            set
-            {
-                value = value ?? "";
-                if (shown == value) return;
-                shown = value;
-                PlayerLoop.ShownText(this, value);
-            }
+            set { PlayerLoop.Change(ref shown, value, this); }
         }
     }
 
@@ -226,14 +220,7 @@ namespace UnityEngine.UI
         public string text
         {
             get { return content; }
-            set
-            {
-                value = value ?? "";
-                if (content == value) return;
-                content = value;
-                PlayerLoop.ShownText(this, value);
-                onValueChanged.Invoke(value);
-            }
+            set { if (PlayerLoop.Change(ref content, value, this)) onValueChanged.Invoke(content); }
         }
 
         /// <summary>Keys typed into the field, each passed through onValidateInput as the engine does.</summary>

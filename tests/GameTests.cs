@@ -42,18 +42,29 @@ namespace Game.Tests
             Assert.True(Printed("Action = خارج شد"));
         }
 
-        [Fact]
-        public void AWrongRoomCodeReturnsToTheMenuWithItsError()
+        [Theory]
+        [InlineData("wrong", "WrongCode")]
+        [InlineData("full", "RoomFull")]
+        [InlineData("started", "MatchStarted")]
+        public void ARefusedJoinReturnsToTheMenuWithItsError(string room, string error)
         {
+            string code = "NOSUCH";
+            if (room != "wrong")
+            {
+                FakePlayer host = Fake().Host("Host", 2);
+                Fake().Join(host.RoomId, "Second");
+                if (room == "started") host.Emit("start");
+                code = host.RoomId;
+            }
             PlayerPrefs.SetInt("haveRead", 1);
             PlayerLoop.LoadScene(0);
             Assert.True(Until(() => SocketIOComponent.instance.socket.IsAlive));
-            PlayerPrefs.SetString("roomId", "NOSUCH");
+            PlayerPrefs.SetString("roomId", code);
             PlayerLoop.LoadScene(1);
             Assert.True(Until(() => PlayerLoop.SceneIndex == 0 && Active("Notifications/News")));
             Do("call SocketIOComponent.CheckNotif2");
             Do("call SocketIOComponent.isBanned");
-            Assert.True(Active("Canvas/WrongCode"));
+            Assert.True(Active("Canvas/" + error));
         }
 
         [Fact]
@@ -301,8 +312,11 @@ namespace Game.Tests
             Assert.True(Active("Map/LightsFix") && Active("Gameplay/LightWarning"));
             Do("touch @me/Interact LightsFix");
             Do("press UseButton");
+            imposter.Emit("lightToggle", JsonUtility.ToJson(new LightToggle.switchInfo { _id = "1", _toggle = true }));
+            Assert.True(Until(() => Find("LightsPanel/Switch1").GetComponent<LightToggle>().switchClick));
+            Do("tap LightsPanel/Switch1");
             for (int i = 1; i <= 5; i++) Do("tap LightsPanel/Switch" + i);
-            Assert.Equal(5, Enumerable.Range(0, 5).Count(i => imposter.Next("lightToggle", i) != null));
+            Assert.NotNull(imposter.Next("lightToggle", 5));
             Frames(0.6f);
             Assert.True(Until(() => !Manager.Instance.electricOff));
             Assert.False(Active("Map/LightsFix"));

@@ -115,6 +115,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FloatingJoystickShowsWhereTouchedAndTheExampleBodyFollowsAVariableOne()
+        {
+            FloatingJoystick floating = Stick<FloatingJoystick>();
+            Frames(0.1f);
+            Assert.False(floating.background.gameObject.activeSelf);
+            PlayerLoop.PointerDown(floating.gameObject, new Vector2(260, 230));
+            Assert.Equal((true, new Vector2(60, 30)), (floating.background.gameObject.activeSelf, floating.background.anchoredPosition));
+            PlayerLoop.PointerUp(floating.gameObject, new Vector2(260, 230));
+            Assert.False(floating.background.gameObject.activeSelf);
+
+            JoystickPlayerExample example = Make<JoystickPlayerExample>();
+            example.variableJoystick = Stick<VariableJoystick>();
+            example.rb = example.gameObject.AddComponent<Rigidbody>();
+            example.speed = 2;
+            Frames(0.1f);
+            PlayerLoop.PointerDown(example.variableJoystick.gameObject, new Vector2(200, 300));
+            Frames(0.5f);
+            Assert.True(example.rb.velocity.z > 0 && example.rb.velocity.x == 0);
+        }
+
+        [Fact]
         public void PersianWordsAreJoinedAndTurnedRightToLeft()
         {
             Assert.Equal("\uFE8F\uFE8E\uFE98\uFB90", Fa.faConvert("کتاب"));

@@ -110,6 +110,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASabotageOrAMeetingClosesAnOpenTaskAndLeavesIt()
+        {
+            GameObject panel = Open("TrashTask");
+            fakes[0].Emit("lightOff", JsonUtility.ToJson(fakes[0].Data));
+            Assert.True(Until(() => !panel.activeSelf));
+            Assert.True(Active("Map/TrashTask"));
+            fakes[0].Emit("lightOn", JsonUtility.ToJson(fakes[0].Data));
+            Assert.True(Until(() => !Manager.Instance.electricOff));
+            Do("leave @me/Interact TrashTask");
+            panel = Open("TrashTask");
+            fakes[0].Emit("session", JsonUtility.ToJson(fakes[0].Data));
+            Assert.True(Until(() => !panel.activeSelf));
+            Assert.Contains(Me.playerTasks, t => t.taskPlace.name == "TrashTask");
+        }
+
+        [Fact]
         public void TenVirusesTappedKillTheVirusAndTheMagnifierEnlargesThem()
         {
             GameObject panel = Open("VirusTask");
