@@ -379,7 +379,9 @@ namespace Example
             m.checkSorting.AddComponent<CheckSorting>();
             m.deadCharacter = Part("DeadCharacter", p, false, false);
             m.glassesDeadCharacter = Part("DeadGlasses", m.deadCharacter.gameObject);
-            World("ImposterSensor", p.transform).AddComponent<Imposter>();
+            GameObject sensor = World("ImposterSensor", p.transform);
+            sensor.AddComponent<BoxCollider2D>().isTrigger = true;
+            sensor.AddComponent<Imposter>();
             return p;
         }
     }

@@ -278,6 +278,8 @@ namespace Game.Tests
             Match(imposter: true);
             FakePlayer other = fakes[0];
             Do("touch @me/Interact VentA");
+            Do("touch @me/ImposterSensor VentA");
+            Assert.Equal(Imposter.Action.Vent, Find("@me/ImposterSensor").GetComponent<Imposter>().status);
             Do("press VentButton");
             other.Next("vent");
             Assert.Equal(Find("VentA").transform.position, Me.transform.position);
@@ -312,6 +314,10 @@ namespace Game.Tests
             Assert.True(Active("Map/LightsFix") && Active("Gameplay/LightWarning"));
             Do("touch @me/Interact LightsFix");
             Do("press UseButton");
+            Frames(0.1f);
+            Assert.Equal(Color.white, Find("LightsPanel/Lighter").GetComponent<Image>().color);
+            Frames(1f);
+            Assert.Equal(Color.gray, Find("LightsPanel/Lighter").GetComponent<Image>().color);
             imposter.Emit("lightToggle", JsonUtility.ToJson(new LightToggle.switchInfo { _id = "1", _toggle = true }));
             Assert.True(Until(() => Find("LightsPanel/Switch1").GetComponent<LightToggle>().switchClick));
             Do("tap LightsPanel/Switch1");
