@@ -100,9 +100,7 @@ namespace Example
                     : UnityEngine.Object.FindObjectsOfType<PlayerMovement>(true).FirstOrDefault(p => p.myData.playerName == parts[0]);
                 if (player == null) throw new ArgumentException("no player named " + parts[0]);
                 if (parts.Length == 1) return player.gameObject;
-                GameObject inside = player.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject)
-                    .FirstOrDefault(g => g != player.gameObject && (PathOf(g) + "/").Contains("/" + parts[1] + "/"));
-                return inside ?? throw new ArgumentException("no " + parts[1] + " in " + parts[0]);
+                return Inside(player.gameObject, parts[1]) ?? throw new ArgumentException("no " + parts[1] + " in " + parts[0]);
             }
             Match indexed = Regex.Match(path, @"^(.*?)(?:\[(\d+)\]|\{([^}]*)\})(?:/(.*))?$");
             string wanted = indexed.Success ? indexed.Groups[1].Value : path;
@@ -110,10 +108,15 @@ namespace Example
             GameObject found = !indexed.Success ? matches.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault()
                 : indexed.Groups[2].Success ? matches.ElementAtOrDefault(int.Parse(indexed.Groups[2].Value))
                 : matches.FirstOrDefault(g => g.GetComponentsInChildren<IShownText>(true).Any(t => t.Shown == indexed.Groups[3].Value));
-            if (found != null && indexed.Success && indexed.Groups[4].Success)
-                found = found.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject)
-                    .FirstOrDefault(g => PathOf(g).EndsWith(PathOf(found) + "/" + indexed.Groups[4].Value));
+            if (found != null && indexed.Success && indexed.Groups[4].Success) found = Inside(found, indexed.Groups[4].Value);
             return found ?? throw new ArgumentException("no object at " + path);
+        }
+
+        /// <summary>The object at that path inside another.</summary>
+        static GameObject Inside(GameObject outer, string path)
+        {
+            return outer.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject)
+                .FirstOrDefault(g => PathOf(g) == PathOf(outer) + "/" + path);
         }
 
         static Type TypeNamed(string name)

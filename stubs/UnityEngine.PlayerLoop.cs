@@ -85,14 +85,12 @@ namespace UnityEngine
             return go;
         }
 
-        public static void DontDestroyOnLoad(GameObject go) { go.inScene = true; persistent.Add(go); }
-        static readonly HashSet<GameObject> persistent = new HashSet<GameObject>();
 
         public static void LoadScene(int index)
         {
             EnsureContext();
             pendingScene = -1;
-            foreach (GameObject root in roots.Where(r => r.inScene && !persistent.Contains(r)).ToList()) DestroyNow(root);
+            foreach (GameObject root in roots.ToList()) DestroyNow(root);
             var scene = scenes[index];
             SceneIndex = index;
             SceneName = scene.name;
@@ -190,7 +188,7 @@ namespace UnityEngine
             Resetting = null;
             foreach (GameObject root in roots.ToList()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear();
-            contacts.Clear(); frameTasks.Clear(); created.Clear(); persistent.Clear();
+            contacts.Clear(); frameTasks.Clear(); created.Clear();
             while (queue.TryDequeue(out _)) { }
             PlayerPrefs.values.Clear();
             Input.axes.Clear();
@@ -302,11 +300,12 @@ namespace UnityEngine
 
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
 
-        internal static bool InScene(GameObject go) { return !go.destroyed && go.transform.root.go.inScene && roots.Contains(go.transform.root.go); }
+        /// <summary>Whether an object is in the scene, not in an asset: the roots are the scene's, assets are not among them.</summary>
+        internal static bool InScene(GameObject go) { return !go.destroyed && go.transform.root.go.inScene; }
 
         internal static IEnumerable<GameObject> SceneObjects(bool includeInactive)
         {
-            return roots.ToList().Where(r => r.inScene).SelectMany(r => r.Subtree()).Where(g => !g.destroyed && (includeInactive || g.activeInHierarchy));
+            return roots.ToList().SelectMany(r => r.Subtree()).Where(g => !g.destroyed && (includeInactive || g.activeInHierarchy));
         }
 
         static List<MonoBehaviour> Running() { return behaviours.ToList(); }
@@ -379,7 +378,6 @@ namespace UnityEngine
                 }
                 if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform);
                 roots.Remove(g);
-                persistent.Remove(g);
                 contacts.RemoveAll(p => p.a.destroyed || p.b.destroyed);
             }
             else if (obj is Component c && !(c is Transform))

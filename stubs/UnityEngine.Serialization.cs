@@ -115,13 +115,12 @@ namespace UnityEngine
                 parent.children.Add(t);
             }
             else PlayerLoop.AddRoot(copy);
-            copy.inScene = true;
             if (position.HasValue) t.position = position.Value;
             if (rotation.HasValue) t.rotation = rotation.Value;
             foreach (var (_, to) in pairs)
                 if (to is MonoBehaviour mb) PlayerLoop.Registered(mb);
             foreach (GameObject s in copy.Subtree().ToList())
-                if (s.activeInHierarchy && PlayerLoop.InScene(s)) PlayerLoop.ActivationChanged(s, true);
+                if (s.activeInHierarchy) PlayerLoop.ActivationChanged(s, true);
             return (T)map[original];
         }
 

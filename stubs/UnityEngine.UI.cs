@@ -131,7 +131,6 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         readonly List<UIVertex> vertices = new List<UIVertex>();
-        public int currentVertCount { get { return vertices.Count; } }
         public void Clear() { vertices.Clear(); }
         public void AddUIVertexQuad(UIVertex[] verts) { vertices.AddRange(verts); }
     }
