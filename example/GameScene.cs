@@ -120,6 +120,7 @@ namespace Example
             vision.enableMasks = new[] { World("OthersMask1", manager.visionAll.transform), World("OthersMask2", manager.visionAll.transform) };
             manager.shadowMap = World("ShadowMap", null);
             manager.backgroundMusic = World("Music", managerObject.transform).AddComponent<AudioSource>();
+            manager.backgroundMusic.playOnAwake = true;
 
             // The end screen: a row of slots for each crew size.
             ui.victoryPanel = Ui("Victory", canvas, false);

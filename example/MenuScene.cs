@@ -137,7 +137,8 @@ namespace Example
 
             // Referral and sharing.
             GameObject invite = Ui("Invite", canvas, false);
-            Text friendCode = Label("FriendCode", invite.transform);
+            InputField friendCodeField = Ui<InputField>("FriendCode", invite.transform);
+            Text friendCode = friendCodeField.textComponent = Label("Text", friendCodeField.transform);
             invite.AddComponent<SocialShare>();
             GameObject referFriend = Ui("ReferFriend", canvas, false), contactUs = Ui("ContactUs", canvas, false);
             Text copied = PlayerLoop.Asset(Ui("Copied", null)).AddComponent<Text>();
@@ -248,6 +249,7 @@ namespace Example
             socket.startGameName = firstRun;
             socket.listParent = list;
             socket.mainMenu = mainMenu;
+            socket.activePanel = mainMenu;
             socket.serverError = serverError;
             socket.loading = loading;
             socket.gameplayPanels = new[] { mainMenu, roomsPanel, joinPanel, host, shop, wardrobe };

@@ -2,7 +2,7 @@
  * Counts down a cooldown once SetColDown starts it, showing the remaining whole seconds on every
  * locker overlay and keeping the matching controls locked until then. The modes field decides what
  * is locked: kill lockers only, sabotage buttons made non-interactable, or the shared use button
- * disabled only while it is in report mode. When the time drops below zero, the lockers are
+ * disabled only while it is in meet mode. When the time drops below zero, the lockers are
  * hidden, buttons and the use button are re-enabled, and the timer stops until SetColDown is
  * called again.
  */
@@ -72,8 +72,8 @@ public class Cooldown : MonoBehaviour
             case Actions.meet:
             {
                 // The lock follows the use button's activity every frame, so the overlay appears
-                // and disappears as it switches to and from Report.
-                if (Manager.Instance.mainPlayerAction.useButton.activity == PlayerMovement.Actions.Report)
+                // and disappears as it switches to and from Meet.
+                if (Manager.Instance.mainPlayerAction.useButton.activity == PlayerMovement.Actions.Meet)
                 {
                     Manager.Instance.mainPlayerAction.useButton.GetComponent<JoyButton>().disabled = true;
                     for (var i = 0; i < locker.Length; i++)

@@ -64,7 +64,7 @@ public class GetInfo : MonoBehaviour
     [SerializeField]
     private GameObject referFriendPanel, contactUsPanel;
     private AsyncOperationHandle<GameObject> opHandle;
-    private string _responseId;
+    private string _responseId { get => SocketIOComponent.instance._responseId; set => SocketIOComponent.instance._responseId = value; }
     private bool refreshing;
     private string lastText;
 

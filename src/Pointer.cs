@@ -68,11 +68,9 @@ public class Pointer : MonoBehaviour
             return;
 
         }
-        for (int i = 0; i < player.playerTasks.Count - 1; i++)
+        for (int i = 0; i < player.playerTasks.Count; i++)
         {
-             target = player.playerTasks[i].taskPlace;
-
-            if (Vector2.Distance(player.playerTasks[i].taskPlace.transform.position, transform.position) < Vector2.Distance(player.playerTasks[i + 1].taskPlace.transform.position, transform.position))
+            if (i == 0 || Vector2.Distance(player.playerTasks[i].taskPlace.transform.position, transform.position) < Vector2.Distance(target.transform.position, transform.position))
             {
                 Debug.LogError("Got the Closest Task");
                 target = player.playerTasks[i].taskPlace;

@@ -554,6 +554,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
+        public bool playOnAwake;
         bool playing;
         public AudioClip lastOneShot;
         public bool isPlaying { get { return playing && enabled; } }

@@ -328,6 +328,7 @@ namespace UnityEngine
 
         static void Activate(GameObject g)
         {
+            foreach (AudioSource source in g.components.OfType<AudioSource>()) if (source.playOnAwake) source.Play();
             foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
             {
                 if (mb.destroyed) continue;

@@ -184,9 +184,13 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public bool isOn;
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (interactable && isActiveAndEnabled) isOn = !isOn;
+        }
     }
 
     public class Slider : Selectable
@@ -215,11 +219,17 @@ namespace UnityEngine.UI
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         public OnValidateInput onValidateInput;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public Text textComponent;
         string content = "";
         public string text
         {
             get { return content; }
-            set { if (PlayerLoop.Change(ref content, value, this)) onValueChanged.Invoke(content); }
+            set
+            {
+                if (!PlayerLoop.Change(ref content, value, this)) return;
+                if (textComponent != null) textComponent.text = content;
+                onValueChanged.Invoke(content);
+            }
         }
 
         /// <summary>Keys typed into the field, each passed through onValidateInput as the engine does.</summary>

@@ -111,7 +111,7 @@ namespace Game.Tests
             Assert.Equal(12, Me.playerTasks.Count);
             Assert.Equal(12, Find("TaskList/Descriptions").transform.childCount);
             Assert.Equal("Fill the engine's tank", Me.playerTasks.First(t => t.taskPlace.name == "FuelTask").taskPlace.GetComponent<Task>().taskdescription.GetComponent<Text>().text);
-            Assert.True(Me.arrowTotask.GetComponent<Pointer>().target != null);
+            Assert.Equal(Nearest(), Me.arrowTotask.GetComponent<Pointer>().target);
             Assert.True(Active("Gameplay/UseButton") && !Active("Gameplay/KillButton"));
             Assert.True(Manager.Instance.inAction);
             Assert.True(Manager.Instance.uiInstance.meetCooldown.startTimer);
@@ -189,17 +189,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEmergencyCallFromAnotherPlayerOpensTheMeetingAndTheButtonOffersIt()
+        public void TheEmergencyButtonCallsAMeetingOnlyOnceTheMeetCooldownIsOver()
         {
             Match(imposter: false);
             Do("touch @me/Interact EmergencyButton");
             Assert.Equal(PlayerMovement.Actions.Meet, Manager.Instance.useButton.activity);
             Assert.True(Active("EmergencyButton/Highlight"));
+            Frames(0.1f);
+            Assert.True(Active("Gameplay/MeetCooldownLocker1"));
+            Do("press UseButton");
+            Do("release UseButton");
+            Assert.False(Active("Canvas/Meeting"));
             Do("leave @me/Interact EmergencyButton");
+            Frames(0.1f);
             Assert.Equal(PlayerMovement.Actions.Idle, Manager.Instance.useButton.activity);
-            fakes[0].Emit("session", JsonUtility.ToJson(fakes[0].Data));
-            Assert.True(Until(() => Active("Canvas/Meeting")));
-            Assert.True(Manager.Instance.Inmeeting);
+            Assert.False(Manager.Instance.useButton.disabled || Active("Gameplay/MeetCooldownLocker1"));
+            Frames(10f);
+            Assert.False(Active("Gameplay/MeetCooldown"));
+            Do("touch @me/Interact EmergencyButton");
+            Do("press UseButton");
+            Assert.True(Active("Canvas/Meeting"));
+            Assert.Contains(Me.myData.id, fakes[0].Next("session")[0].ToString());
         }
 
         void Meeting(int players)
@@ -385,7 +395,7 @@ namespace Game.Tests
             Assert.Equal((0, true, Color.white), (PlayerPrefs.GetInt("audio"), Sounds(), Find("Gameplay/AudioIcon").GetComponent<Image>().color));
             Do("call UIM.MuteAudio");
             Assert.False(Manager.Instance.GetComponent<AudioSource>().enabled || me.killingsource.enabled);
-            Manager.Instance.backgroundMusic.Play();
+            Assert.True(Manager.Instance.backgroundMusic.isPlaying);
             Do("call UIM.MuteMusic");
             Assert.Equal((1, false), (PlayerPrefs.GetInt("music"), Manager.Instance.backgroundMusic.isPlaying));
             Do("call UIM.MuteMusic");

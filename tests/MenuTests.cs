@@ -109,6 +109,8 @@ namespace Game.Tests
             Do("call GetInfo.ReadTerms");
             Assert.True(Active("Canvas/MainMenu"));
             Assert.Equal(1, PlayerPrefs.GetInt("haveRead"));
+            Do("call SocketIOComponent.GoDiamondShop");
+            Assert.True(Active("Shop/Diamonds") && !Active("Canvas/MainMenu"));
         }
 
         [Fact]
@@ -169,7 +171,7 @@ namespace Game.Tests
         {
             MainMenu("Hosty");
             Do("call GetInfo.JoinPublic");
-            Find("Host/Private").GetComponent<Toggle>().isOn = true;
+            Do("tap Host/Private");
             Do("call GetInfo.HostGame");
             Do("call GetInfo.SetPlayerCount Host/Players6");
             Do("call GetInfo.SetNofoziCount Host/Imposters2");
@@ -282,7 +284,8 @@ namespace Game.Tests
             Assert.Equal(("-20%", "40000"), (pack.discountRate.text, pack.discountedPriceText.text));
             pack.PurchaseItem();
             Assert.Equal("Purchase of diamonds_500 was not paid", Text("Diamonds/Log1"));
-            Frames(0.5f);
+            SocketIOComponent.instance.StartCoroutine(SocketIOComponent.instance.Buy_Request_Corutine("pack-500", "forged"));
+            Assert.True(Until(() => Printed("the purchase cannot be verified")));
             Assert.False(Active("Shop/Thanks"));
             Assert.Equal(60, (int)Profile(PlayerLoop.DeviceId)["diamond"]);
         }
@@ -295,6 +298,8 @@ namespace Game.Tests
             Assert.True(Until(() => SocketIOComponent.instance.punishmentCard.sku == "unban_fine"));
             Do("call SocketIOComponent.UnbanMe");
             Assert.Equal("Purchase of unban_fine was not paid", Text("Diamonds/Log1"));
+            SocketIOComponent.instance.StartCoroutine(SocketIOComponent.instance.UnbanRequest("fine-1", "forged"));
+            Assert.True(Until(() => Printed("the purchase cannot be verified")));
             Assert.False(Active("Canvas/Unbanned"));
         }
 
@@ -336,13 +341,13 @@ namespace Game.Tests
             string friend = System.Guid.NewGuid().ToString("N");
             string code = Profile(friend)["referral_code"].ToString();
             MainMenu();
-            Find("Invite/FriendCode").GetComponent<Text>().text = code;
+            Do("type Invite/FriendCode " + code);
             Do("call SocketIOComponent.SetReferral");
             Assert.True(Until(() => Profile(friend)["togift"].ToString() == "1"));
 
             Do("show Canvas/Invite");
             Do("call GetInfo.CopyTextReferal");
-            Assert.True(Printed("[copied]") && Printed(Text("MainMenu/ReferralCode")));
+            Assert.True(Printed("!! :" + Profile(PlayerLoop.DeviceId)["referral_code"]));
             Assert.True(Find("Invite/Copied(Clone)"));
             Frames(0.6f);
             Assert.Throws<System.ArgumentException>(() => Find("Invite/Copied(Clone)"));
@@ -367,7 +372,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AReconnectRequestsAndShowsAnAdAndAShowWithoutOneGivesUp()
+        public void AReconnectRequestsAnAdThatEitherShowShows()
         {
             MainMenu();
             Do("call SocketIOComponent.retry");
@@ -375,7 +380,8 @@ namespace Game.Tests
             Assert.True(Printed("on response ad-") && Printed("onOpenAd"));
             Assert.Equal(0, PlayerPrefs.GetInt("RequestAD"));
             Do("call SocketIOComponent.Show");
-            Assert.True(Until(() => Printed("onError")));
+            Assert.True(Until(() => PlayerPrefs.GetInt("showAd") == 1));
+            Assert.False(Printed("onError"));
             Assert.True(Find("Network").activeSelf);
         }
 

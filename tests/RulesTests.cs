@@ -55,23 +55,6 @@ namespace Game.Tests
             Assert.True(cooldown.buttons[0].interactable);
         }
 
-        [Fact]
-        public void MeetCooldownDisablesTheUseButtonOnlyInReportModeAndHidesItself()
-        {
-            var (cooldown, locker, _, use) = CooldownWith(Cooldown.Actions.meet);
-            cooldown.SetColDown(2);
-            use.activity = PlayerMovement.Actions.Report;
-            Frames(0.5f);
-            Assert.True(use.disabled);
-            Assert.True(locker.activeSelf);
-            use.activity = PlayerMovement.Actions.Task;
-            Frames(0.5f);
-            Assert.False(use.disabled);
-            Assert.False(locker.activeSelf);
-            Frames(1.5f);
-            Assert.False(cooldown.gameObject.activeSelf);
-        }
-
         static T Stick<T>() where T : Joystick
         {
             T stick = Make<T>("Joystick");

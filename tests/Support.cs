@@ -176,6 +176,13 @@ namespace Game.Tests
         protected static string Text(string path) { return Find(path).GetComponent<IShownText>().Shown; }
         protected static bool Active(string path) { return Find(path).activeInHierarchy; }
 
+        /// <summary>The local player's task place nearest to them, the first of equals.</summary>
+        protected static GameObject Nearest()
+        {
+            PlayerMovement me = Manager.Instance.mainPlayer;
+            return me.playerTasks.OrderBy(t => Vector2.Distance(t.taskPlace.transform.position, me.transform.position)).First().taskPlace;
+        }
+
         protected FakePlayer Fake()
         {
             var fake = new FakePlayer(server);

@@ -17,6 +17,7 @@ namespace Game.Tests
         /// <summary>Walks to the task's place and presses use; the panel that opens.</summary>
         static GameObject Open(string place)
         {
+            Me.transform.position = Find("Map/" + place).transform.position;
             Do("touch @me/Interact " + place);
             Do("press UseButton");
             Do("release UseButton");
@@ -33,6 +34,7 @@ namespace Game.Tests
             Assert.False(panel.activeSelf);
             Assert.False(Active("Map/" + place));
             Assert.DoesNotContain(Me.playerTasks, t => t.taskPlace.name == place);
+            Assert.Equal(Nearest(), Me.arrowTotask.GetComponent<Pointer>().target);
             Assert.Equal(11, Find("TaskList/Descriptions").transform.childCount);
             Assert.True(Until(() => Text("TaskBar/Percent") == "8%"));
         }

@@ -36,8 +36,8 @@ const products = [
   { id: 'sunglasses', name: 'Sunglasses', image: 'sunglasses', price: '25', discount: '0', type: 'glasses', currency: 'diamond' },
 ];
 const packs = [
-  { sku: 'diamonds_100', title: '100 diamonds', id: 'pack-100', price: 10000, discount: 0, diamonds: 100 },
-  { sku: 'diamonds_500', title: '500 diamonds', id: 'pack-500', price: 50000, discount: 40000, diamonds: 500 },
+  { sku: 'diamonds_100', title: '100 diamonds', id: 'pack-100', price: 10000, discount: 0 },
+  { sku: 'diamonds_500', title: '500 diamonds', id: 'pack-500', price: 50000, discount: 40000 },
 ];
 // A notification reaches every user unless it names its users; the ban, update and web page
 // ones name the devices that the README's sessions use to reach those branches.
@@ -49,7 +49,7 @@ const notifications = [
   { id: 'n5', type: '4', title: 'Update', text: 'A new version is out: please update', audience: ['old-device'] },
   { id: 'n6', type: '5', title: 'Web', text: 'http://127.0.0.1/news.html', audience: ['web-device'] },
 ];
-const fines = [{ id: 'fine-1', sku: 'unban_fine', uniqueId: 'banned-device', paid: false }];
+const fines = [{ id: 'fine-1', sku: 'unban_fine', uniqueId: 'banned-device' }];
 const reports = [];
 const referrals = [];
 const rooms = new Map();
@@ -78,7 +78,7 @@ function profile(u) {
 
 function seesNotification(n, u) {
   if (n.audience === null) return true;
-  if (n.audience === 'fined') return fines.some(f => f.uniqueId === u.uniqueId && !f.paid);
+  if (n.audience === 'fined') return fines.some(f => f.uniqueId === u.uniqueId);
   return n.audience.includes(u.uniqueId);
 }
 
@@ -117,8 +117,8 @@ async function handle(req, res) {
         ({ ...n, status: 'active', createdAt: '2026-12-01', updatedAt: '2026-12-01' })));
     case 'GET /product': return send(res, 200, products.filter(p => !u.assets.includes(p.id)));
     case 'GET /asset': return send(res, 200, products.filter(p => u.assets.includes(p.id)));
-    case 'GET /store': return send(res, 200, packs.map(({ diamonds, ...p }) => p));
-    case 'GET /fine': return send(res, 200, fines.filter(f => f.uniqueId === who && !f.paid).map(({ id, sku }) => ({ id, sku })));
+    case 'GET /store': return send(res, 200, packs);
+    case 'GET /fine': return send(res, 200, fines.filter(f => f.uniqueId === who).map(({ id, sku }) => ({ id, sku })));
     case 'POST /report':
       reports.push({ by: who, reported: form.uniqueIdToReport, text: form.text });
       return send(res, 200, 'reported');
@@ -130,12 +130,6 @@ async function handle(req, res) {
       referrals.push({ by: who, code: friend.referral_code });
       return send(res, 200, 'referral kept');
     }
-    case 'POST /buy': {
-      const pack = packs.find(p => p.id === form.productId);
-      if (!pack || !form.purchaseToken) return send(res, 400, 'no such pack or purchase');
-      u.diamond += pack.diamonds;
-      return send(res, 200, 'bought');
-    }
     case 'POST /store-buy': {
       const p = products.find(x => x.id === form.productId);
       if (!p || u.assets.includes(p.id)) return send(res, 404, 'no such product');
@@ -145,12 +139,9 @@ async function handle(req, res) {
       u.assets.push(p.id);
       return send(res, 200, 'bought');
     }
-    case 'POST /fine': {
-      const fine = fines.find(f => f.id === form.productId && f.uniqueId === who && !f.paid);
-      if (!fine || !form.purchaseToken) return send(res, 400, 'no such fine or purchase');
-      fine.paid = true;
-      return send(res, 200, 'fine paid');
-    }
+    // A purchase can't be verified with the store here, so no pack is credited and no fine lifted.
+    case 'POST /buy':
+    case 'POST /fine': return send(res, 402, 'the purchase cannot be verified');
     case 'PUT /name': {
       const codes = String(req.headers.name || '').split(',').filter(c => c !== '');
       u.name = String.fromCharCode(...codes.map(Number));
