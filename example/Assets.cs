@@ -42,6 +42,15 @@ namespace Example
             Addressables.Register(notif, NotificationKey);
         }
 
-        public static AssetLabelReference Label(string label) { return new AssetLabelReference { labelString = label }; }
+        /// <summary>A scene's SkinsManager, loading each clothing list by its label.</summary>
+        public static SkinsManager Skins()
+        {
+            SkinsManager skins = Build.World("Skins", null).AddComponent<SkinsManager>();
+            skins.hatLabel = new AssetLabelReference { labelString = "hats" };
+            skins.pantLabel = new AssetLabelReference { labelString = "pants" };
+            skins.bodyLabel = new AssetLabelReference { labelString = "body" };
+            skins.glassLabel = new AssetLabelReference { labelString = "glasses" };
+            return skins;
+        }
     }
 }

@@ -4,13 +4,11 @@
 // of several, Cards/PlayerCard(Clone){Bob} for the one showing Bob), or @Name for the player of
 // that name (@me for the local one), followed by a path inside it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -45,17 +43,8 @@ namespace Example
                 case "press": PlayerLoop.PointerDown(Find(args[0]), At(args[0], args, 1)); break;
                 case "drag": PlayerLoop.Drag(Find(args[0]), At(args[0], args, 1)); break;
                 case "release": PlayerLoop.PointerUp(Find(args[0]), At(args[0], args, 1)); break;
-                case "type":
-                    GameObject field = Find(args[0]);
-                    string keys = string.Join(" ", args.Skip(1));
-                    if (field.GetComponent<InputField>() != null) field.GetComponent<InputField>().Type(keys);
-                    else field.GetComponent<TMP_InputField>().Type(keys);
-                    break;
-                case "clear":
-                    GameObject cleared = Find(args[0]);
-                    if (cleared.GetComponent<InputField>() != null) cleared.GetComponent<InputField>().text = "";
-                    else cleared.GetComponent<TMP_InputField>().text = "";
-                    break;
+                case "type": Find(args[0]).GetComponent<InputField>().Type(string.Join(" ", args.Skip(1))); break;
+                case "clear": Find(args[0]).GetComponent<InputField>().text = ""; break;
                 case "slide": Find(args[0]).GetComponent<Slider>().value = Number(args[1]); break;
                 case "show": Find(args[0]).SetActive(true); break;
                 case "hide": Find(args[0]).SetActive(false); break;
@@ -85,11 +74,6 @@ namespace Example
             return (Vector2)Find(path).transform.position + offset;
         }
 
-        public static string PathOf(GameObject g)
-        {
-            return g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
-        }
-
         /// <summary>The scene's object at that path, an active one before a hidden one.</summary>
         public static GameObject Find(string path)
         {
@@ -104,7 +88,7 @@ namespace Example
             }
             Match indexed = Regex.Match(path, @"^(.*?)(?:\[(\d+)\]|\{([^}]*)\})(?:/(.*))?$");
             string wanted = indexed.Success ? indexed.Groups[1].Value : path;
-            var matches = PlayerLoop.AllObjects().Where(g => g && (PathOf(g) == wanted || PathOf(g).EndsWith("/" + wanted))).ToList();
+            var matches = PlayerLoop.AllObjects().Where(g => g && (g.Path() == wanted || g.Path().EndsWith("/" + wanted))).ToList();
             GameObject found = !indexed.Success ? matches.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault()
                 : indexed.Groups[2].Success ? matches.ElementAtOrDefault(int.Parse(indexed.Groups[2].Value))
                 : matches.FirstOrDefault(g => g.GetComponentsInChildren<IShownText>(true).Any(t => t.Shown == indexed.Groups[3].Value));
@@ -116,7 +100,7 @@ namespace Example
         static GameObject Inside(GameObject outer, string path)
         {
             return outer.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject)
-                .FirstOrDefault(g => PathOf(g) == PathOf(outer) + "/" + path);
+                .FirstOrDefault(g => g.Path() == outer.Path() + "/" + path);
         }
 
         static Type TypeNamed(string name)
@@ -142,8 +126,7 @@ namespace Example
             object result;
             try { result = method.Invoke(instance, values); }
             catch (TargetInvocationException e) { throw e.InnerException; }
-            if (result is IEnumerator routine) ((MonoBehaviour)instance).StartCoroutine(routine);
-            else if (method.ReturnType != typeof(void)) Console.WriteLine("[returned] " + result);
+            if (method.ReturnType != typeof(void)) Console.WriteLine("[returned] " + result);
         }
 
         static object Value(string text, Type type)

@@ -139,12 +139,7 @@ namespace Example
             BuildChat(canvas, ui, manager);
             BuildRoleReveal(canvas, manager);
 
-            manager.skinManager = World("Skins", null);
-            SkinsManager skins = manager.skinManager.AddComponent<SkinsManager>();
-            skins.hatLabel = Assets.Label("hats");
-            skins.pantLabel = Assets.Label("pants");
-            skins.bodyLabel = Assets.Label("body");
-            skins.glassLabel = Assets.Label("glasses");
+            manager.skinManager = Assets.Skins().gameObject;
 
             // The map: walls, the emergency button, two vents.
             Transform map = World("Map", null).transform;

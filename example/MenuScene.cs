@@ -191,12 +191,7 @@ namespace Example
             notif.text = Ui<RTLTextMeshPro>("Text", notifPrefab.transform);
 
             // The scripts.
-            GameObject skins = World("Skins", null);
-            SkinsManager skinsManager = skins.AddComponent<SkinsManager>();
-            skinsManager.hatLabel = Assets.Label("hats");
-            skinsManager.pantLabel = Assets.Label("pants");
-            skinsManager.bodyLabel = Assets.Label("body");
-            skinsManager.glassLabel = Assets.Label("glasses");
+            SkinsManager skinsManager = Assets.Skins();
 
             GameObject storeObject = World("Store", null);
             CafeBazarShop store = storeObject.AddComponent<CafeBazarShop>();

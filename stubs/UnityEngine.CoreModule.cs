@@ -148,7 +148,7 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) { return PlayerLoop.SceneObjects(false).FirstOrDefault(g => g.tagName == tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return PlayerLoop.SceneObjects(false).Where(g => g.tagName == tag).ToArray(); }
 
-        internal string Path() { return transform.parentT == null ? name : transform.parentT.go.Path() + "/" + name; }
+        public string Path() { return transform.parentT == null ? name : transform.parentT.go.Path() + "/" + name; }
     }
 
     public class Component : Object
@@ -206,7 +206,6 @@ namespace UnityEngine
             MethodInfo m = PlayerLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
             return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
         }
-        public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { PlayerLoop.Invoke(this, methodName, time); }
     }
 
@@ -537,7 +536,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
         public SpriteMaskInteraction maskInteraction;
     }
 
@@ -556,12 +555,11 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f;
         public bool playOnAwake;
         bool playing;
-        public AudioClip lastOneShot;
         public bool isPlaying { get { return playing && enabled; } }
         public void Play() { if (enabled) playing = true; }
         public void Pause() { playing = false; }
         public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip oneShot) { if (enabled) lastOneShot = oneShot; }
+        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     public class Mesh : Object
@@ -603,11 +601,6 @@ namespace UnityEngine
         }
     }
 
-    public static class GUIUtility
-    {
-        public static string systemCopyBuffer { get; set; } = "";
-    }
-
     public class TextEditor
     {
         public string text = "";
@@ -616,7 +609,6 @@ namespace UnityEngine
         public void Copy()
         {
             if (!selected) return;
-            GUIUtility.systemCopyBuffer = text;
             PlayerLoop.Print("copied", text);
         }
     }
@@ -655,13 +647,12 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) { PlayerLoop.RequestScene(sceneBuildIndex); }
-        public static Scene GetActiveScene() { return new Scene { name = PlayerLoop.SceneName, buildIndex = PlayerLoop.SceneIndex }; }
+        public static Scene GetActiveScene() { return new Scene { name = PlayerLoop.SceneName }; }
     }
 }
 

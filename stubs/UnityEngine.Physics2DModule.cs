@@ -10,8 +10,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1f;
-        public void AddForce(Vector2 force) { velocity += force / mass * Time.deltaTime; }
+        public void AddForce(Vector2 force) { velocity += force * Time.deltaTime; }
     }
 
     public class Collider2D : Behaviour
@@ -75,14 +74,14 @@ namespace UnityEngine
     public static class Physics2D
     {
         static BoxCollider2D[] cached = new BoxCollider2D[0];
-        static long cachedFrame = -1;
+        static int cachedFrame = -1;
 
         static IEnumerable<BoxCollider2D> Colliders(int layerMask)
         {
-            if (cachedFrame != PlayerLoop.FrameId)
+            if (cachedFrame != Time.frameCount)
             {
                 cached = Object.FindObjectsOfType<BoxCollider2D>();
-                cachedFrame = PlayerLoop.FrameId;
+                cachedFrame = Time.frameCount;
             }
             return cached.Where(c => c && c.enabled && c.gameObject.activeInHierarchy && (layerMask & 1 << c.gameObject.layer) != 0);
         }

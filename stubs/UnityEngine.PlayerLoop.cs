@@ -70,7 +70,6 @@ namespace UnityEngine
         public static float ScreenWidth = 1920, ScreenHeight = 1080;
         public static string SceneName { get; private set; } = "";
         public static int SceneIndex { get; private set; } = -1;
-        internal static long FrameId;
 
         // ---- the start's side: scenes, assets, frames ----
 
@@ -116,7 +115,6 @@ namespace UnityEngine
             Time.deltaTime = dt;
             Time.time += dt;
             Time.frameCount++;
-            FrameId++;
             if (pendingScene >= 0) LoadScene(pendingScene);
             Pump();
             foreach (MonoBehaviour mb in Running())
@@ -193,7 +191,7 @@ namespace UnityEngine
             PlayerPrefs.values.Clear();
             Input.axes.Clear();
             AddressableAssets.Addressables.registry.Clear();
-            Time.time = 0; Time.frameCount = 0; Time.deltaTime = 0;
+            Time.time = 0; Time.deltaTime = 0;
             pendingScene = -1; SceneIndex = -1; SceneName = "";
             Printing = false; QuitRequested = false; pressed = null;
         }
@@ -244,7 +242,7 @@ namespace UnityEngine
         {
             pressed = go;
             Input.mousePosition = position;
-            var data = new PointerEventData { position = position, pressPosition = position };
+            var data = new PointerEventData { position = position };
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) CallNamed(mb, "OnMouseDown", null);
             Handlers<IPointerDownHandler>(go, h => h.OnPointerDown(data));
         }
@@ -417,7 +415,6 @@ namespace UnityEngine
             return r.handle;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) { routines.RemoveAll(r => r.owner == owner); }
 
         /// <summary>Runs a routine to its next wait; false once it has ended.</summary>
         static bool Advance(Routine r)

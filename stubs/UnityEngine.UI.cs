@@ -24,7 +24,6 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public float scaleFactor = 1f;
     }
 
     public static class RectTransformUtility
@@ -115,7 +114,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 position;
-        public Vector2 pressPosition;
     }
 
     public class UIBehaviour : MonoBehaviour { }

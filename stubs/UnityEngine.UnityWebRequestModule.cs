@@ -14,10 +14,7 @@ namespace UnityEngine.Networking
         public string text { get; internal set; } = "";
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
@@ -34,7 +31,6 @@ namespace UnityEngine.Networking
         public bool chunkedTransfer, useHttpContinue;
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isNetworkError { get { return result == Result.ConnectionError; } }
         public bool isHttpError { get { return result == Result.ProtocolError; } }
 
@@ -54,7 +50,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             Task.Run(async () =>
             {
                 try
@@ -67,12 +63,11 @@ namespace UnityEngine.Networking
                     }
                     foreach (var h in headers) message.Headers.TryAddWithoutValidation(h.Key, h.Value);
                     HttpResponseMessage response = await client.SendAsync(message);
-                    responseCode = (long)response.StatusCode;
                     downloadHandler.text = await response.Content.ReadAsStringAsync();
                     if (response.IsSuccessStatusCode) result = Result.Success;
                     else
                     {
-                        error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                        error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                         result = Result.ProtocolError;
                     }
                 }

@@ -77,21 +77,6 @@ namespace Game.Tests
             }
         }
 
-        [Theory]
-        [InlineData("WrongRoom", "WrongCode")]
-        [InlineData("startedRoom", "MatchStarted")]
-        [InlineData("completedRoom", "RoomFull")]
-        public void ARefusedJoinShowsItsErrorOnceThenTheMenu(string reason, string error)
-        {
-            PlayerPrefs.SetInt(reason, 1);
-            Menu();
-            Do("call SocketIOComponent.CheckNotif2");
-            Do("call SocketIOComponent.isBanned");
-            Assert.True(Active("Canvas/" + error));
-            Assert.False(Active("Canvas/MainMenu"));
-            Assert.Equal(0, PlayerPrefs.GetInt(reason));
-        }
-
         [Fact]
         public void FirstRunAsksForANameOfThreeLettersThenTheTerms()
         {

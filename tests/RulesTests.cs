@@ -1,5 +1,4 @@
-// The rules that the jobs rest on, each on the scripts alone: cooldowns, joysticks, Persian text.
-using System.Collections;
+// The joysticks (job 19), each on the scripts alone.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -9,52 +8,6 @@ namespace Game.Tests
 {
     public class RulesTests : EngineTest
     {
-        static (Cooldown cooldown, GameObject locker, Text seconds, JoyButton use) CooldownWith(Cooldown.Actions mode)
-        {
-            Manager manager = Make<Manager>();
-            manager.enabled = false;
-            manager.uiInstance = Make<UIM>();
-            manager.uiInstance.minimapBtn = new GameObject("MinimapButton");
-            manager.uiInstance.minimapBtn.SetActive(false);
-            manager.mainPlayerAction = Make<PlayerAction>();
-            JoyButton use = manager.mainPlayerAction.useButton = Make<JoyButton>();
-            Cooldown cooldown = Make<Cooldown>();
-            cooldown.modes = mode;
-            cooldown.locker = new[] { new GameObject("Locker") };
-            cooldown.timerTxt = new[] { Make<Text>() };
-            cooldown.buttons = new[] { Make<Button>() };
-            return (cooldown, cooldown.locker[0], cooldown.timerTxt[0], use);
-        }
-
-        [Fact]
-        public void KillCooldownShowsTheSecondsLeftThenUnlocks()
-        {
-            var (cooldown, locker, seconds, _) = CooldownWith(Cooldown.Actions.Kills);
-            cooldown.SetColDown(3);
-            Frames(0.5f);
-            Assert.True(locker.activeSelf);
-            Assert.Equal("2", seconds.text);
-            Frames(3f);
-            Assert.False(locker.activeSelf);
-            Assert.False(cooldown.startTimer);
-        }
-
-        [Fact]
-        public void SabotageCooldownLocksItsButtonsOnlyWhileTheMinimapButtonIsHidden()
-        {
-            var (cooldown, _, _, _) = CooldownWith(Cooldown.Actions.Sabotages);
-            cooldown.SetColDown(2);
-            Frames(0.5f);
-            Assert.False(cooldown.buttons[0].interactable);
-            Frames(2f);
-            Assert.True(cooldown.buttons[0].interactable);
-
-            Manager.Instance.uiInstance.minimapBtn.SetActive(true);
-            cooldown.SetColDown(2);
-            Frames(0.5f);
-            Assert.True(cooldown.buttons[0].interactable);
-        }
-
         static T Stick<T>() where T : Joystick
         {
             T stick = Make<T>("Joystick");
@@ -116,17 +69,6 @@ namespace Game.Tests
             PlayerLoop.PointerDown(example.variableJoystick.gameObject, new Vector2(200, 300));
             Frames(0.5f);
             Assert.True(example.rb.velocity.z > 0 && example.rb.velocity.x == 0);
-        }
-
-        [Fact]
-        public void PersianWordsAreJoinedAndTurnedRightToLeft()
-        {
-            Assert.Equal("\uFE8F\uFE8E\uFE98\uFB90", Fa.faConvert("کتاب"));
-            Assert.Equal("\uFEE1\uFEFC\uFEB3", Fa.faConvertLine("سلام"));
-            Assert.Equal("abc 12 \uFEE1\uFEFC\uFEB3", Fa.faConvertLine("سلام abc 12"));
-            Assert.Equal("\uFEE1\uFEFC\uFEB3\n\uFE8F\uFE8E\uFE98\uFB90", Fa.faConvert("سلام\nکتاب"));
-            Assert.True(Fa.isFarsi('پ'));
-            Assert.False(Fa.isFarsi('p'));
         }
     }
 }

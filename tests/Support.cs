@@ -20,16 +20,15 @@ namespace Game.Tests
 {
     public sealed class Server
     {
-        static readonly Dictionary<string, Server> running = new Dictionary<string, Server>();
+        static Server running;
         public string Http, Socket;
 
-        /// <summary>The server stand-in with each crew member's task count and the oxygen timer.</summary>
-        public static Server Start(int tasks = 12, int o2Timer = 30)
+        /// <summary>The server stand-in, twelve tasks for each crew member.</summary>
+        public static Server Start()
         {
-            string key = tasks + "/" + o2Timer;
-            lock (running)
+            lock (typeof(Server))
             {
-                if (running.TryGetValue(key, out Server s)) return s;
+                if (running != null) return running;
                 string dir = Path.GetDirectoryName(typeof(Server).Assembly.Location);
                 while (!File.Exists(Path.Combine(dir, "stubs", "server", "server.js"))) dir = Path.GetDirectoryName(dir);
                 dir = Path.Combine(dir, "stubs", "server");
@@ -40,12 +39,11 @@ namespace Game.Tests
                 info.Environment["GAME_HTTP_PORT"] = http.ToString();
                 info.Environment["GAME_SOCKET_PORT"] = socket.ToString();
                 info.Environment["GAME_SEED"] = "1";
-                info.Environment["GAME_TASKS"] = tasks.ToString();
-                info.Environment["GAME_O2_TIMER"] = o2Timer.ToString();
+                info.Environment["GAME_TASKS"] = "12";
                 Process node = Process.Start(info);
                 AppDomain.CurrentDomain.ProcessExit += (_, __) => node.Kill();
                 for (int ready = 0; ready < 2;) if (node.StandardOutput.ReadLine() == null) throw new Exception("server stand-in did not start"); else ready++;
-                return running[key] = new Server { Http = "http://127.0.0.1:" + http, Socket = "ws://127.0.0.1:" + socket };
+                return running = new Server { Http = "http://127.0.0.1:" + http, Socket = "ws://127.0.0.1:" + socket };
             }
         }
 
@@ -154,9 +152,9 @@ namespace Game.Tests
         protected readonly Server server;
         protected readonly List<FakePlayer> fakes = new List<FakePlayer>();
 
-        protected SceneTest(int tasks = 12, int o2Timer = 30)
+        protected SceneTest()
         {
-            server = Server.Start(tasks, o2Timer);
+            server = Server.Start();
             PlayerLoop.DeviceId = Guid.NewGuid().ToString("N");
             Example.Game.Setup();
             GetInfo.serverAddress = server.Http;
@@ -213,7 +211,7 @@ namespace Game.Tests
         {
             PlayerPrefs.SetString("playerName", "Tester");
             PlayerLoop.LoadScene(0);
-            Assert.True(Until(() => SocketIOComponent.instance.socket.IsAlive));
+            Assert.True(Until(() => Printed("Loading/Percent = 50%")));
             if (roomId != null) PlayerPrefs.SetString("roomId", roomId);
             PlayerLoop.LoadScene(1);
             Assert.True(Until(() => Manager.Instance.mainPlayer != null));

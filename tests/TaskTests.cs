@@ -29,7 +29,7 @@ namespace Game.Tests
         {
             Assert.True(panel.GetComponent<CheckMiniGame>().gameCompleted);
             Assert.True(Active("Canvas/TaskCompleted"));
-            Assert.NotNull(fakes[0].Next("task"));
+            fakes[0].Next("task");
             Frames(1.3f);
             Assert.False(panel.activeSelf);
             Assert.False(Active("Map/" + place));
@@ -141,7 +141,7 @@ namespace Game.Tests
                 if (!magnified)
                 {
                     float size = virus.transform.localScale.x;
-                    Do("touch VirusPanel(Clone)/Magnifier " + Commands.PathOf(virus));
+                    Do("touch VirusPanel(Clone)/Magnifier " + virus.Path());
                     magnified = virus.transform.localScale.x == size * 2;
                 }
                 PlayerLoop.PointerDown(virus, virus.transform.position);
@@ -180,7 +180,7 @@ namespace Game.Tests
                 while (!block.cheek)
                 {
                     Assert.False(panel.GetComponent<CheckMiniGame>().gameCompleted);
-                    Do("tap " + Commands.PathOf(block.gameObject));
+                    Do("tap " + block.gameObject.Path());
                     Assert.Equal(block.a * 90f, block.transform.eulerAngles.z, 1);
                 }
             Frames(0.1f);

@@ -50,8 +50,6 @@ const notifications = [
   { id: 'n6', type: '5', title: 'Web', text: 'http://127.0.0.1/news.html', audience: ['web-device'] },
 ];
 const fines = [{ id: 'fine-1', sku: 'unban_fine', uniqueId: 'banned-device' }];
-const reports = [];
-const referrals = [];
 const rooms = new Map();
 const COLORS = [[1, 0, 0], [0, 0, 1], [0, 1, 0], [1, 1, 0], [1, 0.5, 0], [0.6, 0, 1], [0, 1, 1], [1, 0.4, 0.7], [1, 1, 1], [0.4, 0.2, 0]];
 const TIMERS = { killCooldown: 20, meetCooldown: 15, sabotageCooldown: 30, startSabotageCooldown: 10, startMeetCooldown: 10,
@@ -107,10 +105,9 @@ async function handle(req, res) {
   switch (route) {
     case 'GET /user': return send(res, 200, profile(u));
     case 'POST /user':
-      u.store = form.store; u.version = form.version; u.token = code(16, 'abcdef0123456789');
+      u.token = code(16, 'abcdef0123456789');
       return send(res, 200, u.token);
     case 'POST /id-user':
-      u.socketId = form.socketId;
       return send(res, 200, u.token || '');
     case 'GET /notification':
       return send(res, 200, notifications.filter(n => seesNotification(n, u)).map(({ audience, ...n }) =>
@@ -119,15 +116,12 @@ async function handle(req, res) {
     case 'GET /asset': return send(res, 200, products.filter(p => u.assets.includes(p.id)));
     case 'GET /store': return send(res, 200, packs);
     case 'GET /fine': return send(res, 200, fines.filter(f => f.uniqueId === who).map(({ id, sku }) => ({ id, sku })));
-    case 'POST /report':
-      reports.push({ by: who, reported: form.uniqueIdToReport, text: form.text });
-      return send(res, 200, 'reported');
+    case 'POST /report': return send(res, 200, 'reported');
     case 'POST /referral': {
       const friend = [...users.values()].find(f => f.referral_code === form.referralBy && f !== u);
       if (!friend || u.referralBy) return send(res, 404, 'no such referral code');
       u.referralBy = friend.referral_code;
       friend.togift++;
-      referrals.push({ by: who, code: friend.referral_code });
       return send(res, 200, 'referral kept');
     }
     case 'POST /store-buy': {
@@ -195,8 +189,7 @@ function enter(socket, room, data) {
   room.players.set(socket.id, player);
   socket.data.room = room;
   socket.join(room.id);
-  const { colorIndex: _, ...shown } = player;
-  socket.emit('joined', shown, roomInfo(room));
+  socket.emit('joined', publicData(player), roomInfo(room));
 }
 
 function publicData(p) {
