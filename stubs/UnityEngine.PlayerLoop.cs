@@ -84,7 +84,6 @@ namespace UnityEngine
             return go;
         }
 
-
         public static void LoadScene(int index)
         {
             EnsureContext();
@@ -414,7 +413,6 @@ namespace UnityEngine
             if (Advance(r)) routines.Add(r);
             return r.handle;
         }
-
 
         /// <summary>Runs a routine to its next wait; false once it has ended.</summary>
         static bool Advance(Routine r)

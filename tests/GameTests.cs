@@ -57,10 +57,7 @@ namespace Game.Tests
                 code = host.RoomId;
             }
             PlayerPrefs.SetInt("haveRead", 1);
-            PlayerLoop.LoadScene(0);
-            Assert.True(Until(() => Printed("Loading/Percent = 50%")));
-            PlayerPrefs.SetString("roomId", code);
-            PlayerLoop.LoadScene(1);
+            ToGame(code);
             Assert.True(Until(() => PlayerLoop.SceneIndex == 0 && Active("Notifications/News")));
             Do("call SocketIOComponent.CheckNotif2");
             Do("call SocketIOComponent.isBanned");

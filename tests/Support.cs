@@ -206,14 +206,21 @@ namespace Game.Tests
             Do("type MainMenu/Name " + name);
         }
 
-        /// <summary>Scene 1 entered from a connected menu: joining a room, or hosting with none.</summary>
-        protected PlayerMovement Enter(string roomId = null)
+        /// <summary>Scene 1 loaded once the menu has connected and its profile has come: joining a
+        /// room, or hosting with none.</summary>
+        protected void ToGame(string roomId)
         {
-            PlayerPrefs.SetString("playerName", "Tester");
             PlayerLoop.LoadScene(0);
             Assert.True(Until(() => Printed("Loading/Percent = 50%")));
             if (roomId != null) PlayerPrefs.SetString("roomId", roomId);
             PlayerLoop.LoadScene(1);
+        }
+
+        /// <summary>Scene 1 entered from a connected menu, the local player there.</summary>
+        protected PlayerMovement Enter(string roomId = null)
+        {
+            PlayerPrefs.SetString("playerName", "Tester");
+            ToGame(roomId);
             Assert.True(Until(() => Manager.Instance.mainPlayer != null));
             Frames(0.3f);
             Intro();
