@@ -328,7 +328,9 @@ namespace Example
         {
             GameObject panel = Panel("HandPanel", canvas, true);
             HandDownSabotage game = panel.AddComponent<HandDownSabotage>();
-            GameObject hand = Ui<Image>("Hand", panel.transform).gameObject;
+            // The panel's own hand, and the prefab of the one that Start places at the second hand.
+            Ui<Image>("Hand", panel.transform).gameObject.AddComponent<Hand>();
+            GameObject hand = PlayerLoop.Asset(Ui<Image>("Hand", null).gameObject);
             hand.AddComponent<Hand>();
             Set(game, "hand", hand);
             GameObject handPos = Ui("SecondHand", panel.transform);

@@ -58,7 +58,7 @@ public class CheckSorting : MonoBehaviour
                 }
 
             }
-            if (other.transform.parent.position.y > gameObject.transform.parent.position.y)
+            else if (other.transform.parent.position.y > gameObject.transform.parent.position.y)
             {
                 if (parentSprite.sortingOrder > operatorsprite.sortingOrder)
                 {

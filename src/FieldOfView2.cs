@@ -225,7 +225,7 @@ public class FieldOfView2 : MonoBehaviour
 
         // On a miss, the ray ends at viewRadius along the direction, with the full radius as its
         // distance.
-        RaycastHit2D hit = Physics2D.Raycast(transform.position, dir, viewRadius, targetMask);
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, dir, viewRadius, obstacleMask);
 
         if (hit.collider != null)
         {

@@ -183,7 +183,7 @@ public class GetInfo : MonoBehaviour
     {
         string email = "support@game-studio.example";
         string subject = "Please Describe The Problem:";
-        Application.OpenURL("mailto:" + email + "?subject=" + "&amp;body=" + subject);
+        Application.OpenURL("mailto:" + email + "?subject=" + "&body=" + System.Uri.EscapeDataString(subject));
     }
 
     public void OpenWeb(string url)

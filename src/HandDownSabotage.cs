@@ -19,7 +19,7 @@ public class HandDownSabotage : MonoBehaviour
     void Start()
     {
         hand_temp = Instantiate(hand, handPos.transform.position, Quaternion.identity, gameObject.transform);
-        hand.GetComponent<Hand>().handUp = GetComponent<CheckMiniGame>().taskPlace.GetComponent<Task>().up;
+        hand_temp.GetComponent<Hand>().handUp = GetComponent<CheckMiniGame>().taskPlace.GetComponent<Task>().up;
     }
 
     // Update is called once per frame

@@ -29,6 +29,7 @@ public class Imposter : MonoBehaviour
 
     public void OnTriggerExit2D(Collider2D other) 
     {
-        status = Action.Default;
+        if(other.gameObject.CompareTag("Vent"))
+            status = Action.Default;
     }
 }

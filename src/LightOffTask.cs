@@ -26,6 +26,8 @@ public class LightOffTask : MonoBehaviour
                     GetComponent<CheckMiniGame>().GameCompleted();
                 }
             }
+            else
+                timer = 0;
         }
         else
             timer = 0;

@@ -26,8 +26,8 @@ public class NofoziIndicator : MonoBehaviour
     [SerializeField] private GameObject researcherGround;
     private List<PlayerMovement> playersNotMe;
     /// <summary>
-    /// Starts at 1 because slot 0 is taken. It is only advanced in the imposter branch and is never
-    /// set back, so a second call keeps counting from where the first stopped.
+    /// Starts at 1 because slot 0 is taken. It is only advanced in the imposter branch, which sets
+    /// it back to 1 first, so a second call fills the same slots again.
     /// </summary>
     private int nextPicIndex = 1;
     /// <summary>
@@ -124,8 +124,9 @@ public class NofoziIndicator : MonoBehaviour
             else
             {
 
-                // An imposter sees only fellow imposters, packed into the next free slots. With
+                // An imposter sees only fellow imposters, packed into the slots from 1. With
                 // three others of whom one is an imposter, only slot 1 is filled.
+                nextPicIndex = 1;
                 for (int i = 0; i < playersNotMe.Count; i++)
                 {
                     if (playersNotMe[i].GetComponent<PlayerMovement>().myData.isImposter)

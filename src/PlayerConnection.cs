@@ -44,9 +44,9 @@ public class PlayerConnection : MonoBehaviour
     string ParseJson(SocketIOEvent ev)
     {
         string text = ev.Data[0].ToString();
-        // Strips escaping backslashes, then drops the first and last characters, the wrapping
+        // Undoes the string's escapes, then drops the first and last characters, the wrapping
         // quotes, leaving raw JSON text.
-        text = text.Replace("\\", "");
+        text = System.Text.RegularExpressions.Regex.Unescape(text);
         text = text.Substring(1, text.Length - 2);
 
         return text;

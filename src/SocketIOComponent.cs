@@ -491,6 +491,7 @@ public class SocketIOComponent : MonoBehaviour
                 loading.SetActive(false);
                 notificationPanel.SetActive(true);
                 {
+                    notifs.Clear();
                     var d = request.downloadHandler.text;
                     var t = d;
                     var start = 1;

@@ -53,6 +53,10 @@ namespace Game.Tests
             Assert.Equal("Welcome to the game", Find("Messages/Content").GetComponentInChildren<Notif>().text.text);
             Do("call SocketIOComponent.isBanned");
             Assert.True(Active("Canvas/MainMenu"));
+            Do("call SocketIOComponent.retry");
+            Assert.True(Until(() => Active("Notifications/News")));
+            // Fetched again, the two news come once more, not with the first fetch's.
+            Assert.Equal(4, Find("News/Content").transform.childCount);
         }
 
         [Theory]
@@ -338,7 +342,7 @@ namespace Game.Tests
             Assert.Throws<System.ArgumentException>(() => Find("Invite/Copied(Clone)"));
             Do("call SocialShare.OnAndroidTextSharingClick");
             Frames(0.1f);
-            Assert.True(Printed("[share]"));
+            Assert.True(Printed(Profile(PlayerLoop.DeviceId)["referral_code"] + "\nhttp://game-download.example/"));
         }
 
         [Fact]
