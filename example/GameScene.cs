@@ -362,7 +362,7 @@ namespace Example
             view.meshResloution = 0.5f;
             view.edgeResolveItteration = 4;
             view.edgeDstThreshhold = 0.5f;
-            view.targetMask = 1 << LayerMask.NameToLayer("Player");
+            view.targetMask = 1 << p.layer;
             view.obstacleMask = 1 << WallLayer;
             m.ventGuyAnim = Part("VentGuy", p).gameObject;
             Set(m, "ventGuyGlass", Part("VentGuyGlass", p));
