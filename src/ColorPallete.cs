@@ -17,7 +17,7 @@ public class ColorPallete : MonoBehaviour
 	
     public void GetColor (GameObject you) {
        SelectedColor = you.GetComponent<NewBehaviourScript>().myColor;
-	   var wsds  = JsonUtility.ToJson( new ColorClass {colorPallete = SelectedColor} );
+	   var json  = JsonUtility.ToJson( new ColorClass {colorPallete = SelectedColor} );
        
 	 }
        public void ClosePanel()

@@ -40,7 +40,7 @@ public class DiamondCard : MonoBehaviour
             Debug.Log(budgetDiff);
             float diffRate = budgetDiff / price;
             Debug.Log(diffRate);
-            float diffRateInPercent = diffRate * (float) 100;
+            float diffRateInPercent = diffRate * 100;
             Debug.Log(diffRateInPercent);
             discountRate.text = "-" + System.Math.Round(System.Convert.ToDecimal(diffRateInPercent),2).ToString() + "%";
             discountedPriceText.text = discount.ToString();

@@ -76,16 +76,16 @@ public class FieldOfView2 : MonoBehaviour
 
         foreach (Collider2D target in targetInSightRadius)
         {
-            Transform transform1;
-            Vector2 dirToTarget = ((transform1 = target.transform).position - transform.position).normalized;
+            Transform targetTransform = target.transform;
+            Vector2 dirToTarget = (targetTransform.position - transform.position).normalized;
 
-            float distToTarget = Vector2.Distance(transform.position, transform1.position);
+            float distToTarget = Vector2.Distance(transform.position, targetTransform.position);
 
             // A target counts as visible only if no obstacleMask collider lies on the straight
             // line to it.
             if (!Physics2D.Raycast(transform.position,dirToTarget,distToTarget,obstacleMask))
             {
-                visibleTargets.Add(transform1);
+                visibleTargets.Add(targetTransform);
             }
         }
     }
@@ -102,8 +102,8 @@ public class FieldOfView2 : MonoBehaviour
         {
             // Angles start half the view angle before the y euler angle and step across it; with
             // 360 degrees and y at 0 they run from -180 to 180.
-            float a1 = transform.eulerAngles.y - viewAngle / 2 + stepAngleSize * i;
-            viewCastInfo newViewCast = ViewCast(a1);
+            float angle = transform.eulerAngles.y - viewAngle / 2 + stepAngleSize * i;
+            viewCastInfo newViewCast = ViewCast(angle);
 
             if (i > 0)
             {
@@ -161,25 +161,25 @@ public class FieldOfView2 : MonoBehaviour
     /// </summary>
     EdgeInfo FindEdge(viewCastInfo minViewCast, viewCastInfo maxViewCast)
     {
-        float minAnge = minViewCast.angle;
+        float minAngle = minViewCast.angle;
         float maxAngle = maxViewCast.angle;
         Vector3 minPoint = Vector3.zero;
         Vector3 maxPoint = Vector3.zero;
 
         for (int i = 0; i < edgeResolveItteration; i++)
         {
-            float angel = (minAnge + maxAngle) / 2;
-            viewCastInfo newViewcast = ViewCast(angel);
+            float angle = (minAngle + maxAngle) / 2;
+            viewCastInfo newViewcast = ViewCast(angle);
 
             bool edgeDstThreshHoldExceeded = Mathf.Abs(minViewCast.dist - newViewcast.dist) > edgeDstThreshhold;
             if (newViewcast.hit == minViewCast.hit && !edgeDstThreshHoldExceeded)
             {
-                minAnge = angel;
+                minAngle = angle;
                 minPoint = newViewcast.point;
             }
             else
             {
-                maxAngle = angel;
+                maxAngle = angle;
                 maxPoint = newViewcast.point;
             }
         }

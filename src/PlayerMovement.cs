@@ -39,8 +39,8 @@ public class PlayerMovement : MonoBehaviour
     public Vent vent;
     float timer;
     public PlayerData myData;
-    float timer1;
-    float timer2;
+    float positionTimer;
+    float pingTimer;
     public GameObject namePlate;
     public List<TaskManager.Task> playerTasks;
     public GameObject activeTask;
@@ -376,10 +376,10 @@ public class PlayerMovement : MonoBehaviour
                 Manager.Instance.uiInstance.minimapBtn.SetActive(false);
             }
 
-            timer2 += Time.deltaTime;
-            if (timer2 >= 5f)
+            pingTimer += Time.deltaTime;
+            if (pingTimer >= 5f)
             {
-                timer2 = 0;
+                pingTimer = 0;
                 SocketIOComponent.instance.socket.Emit("ping", JsonUtility.ToJson(myData));
             }
 
@@ -394,21 +394,21 @@ public class PlayerMovement : MonoBehaviour
                 return;
             }
 
-            timer1 += Time.deltaTime;
+            positionTimer += Time.deltaTime;
 
-            float val = Mathf.Abs(lastPosition.x - transform.position.x);
-            float val2 = Mathf.Abs(lastPosition.y - transform.position.y);
+            float distanceX = Mathf.Abs(lastPosition.x - transform.position.x);
+            float distanceY = Mathf.Abs(lastPosition.y - transform.position.y);
 
-            if (Mathf.Abs(val) + Mathf.Abs(val2) >= 0.05f)
+            if (distanceX + distanceY >= 0.05f)
             {
-                if (timer1 >= 0.06666666666666668f)
+                if (positionTimer >= 1f / 15)
                 {
                     myData.x = transform.position.x;
                     myData.y = transform.position.y;
-                    timer2 = 0;
+                    pingTimer = 0;
                     SocketIOComponent.instance.socket.Emit("ping", JsonUtility.ToJson(myData));
                     lastPosition = new Vector2(transform.position.x, transform.position.y);
-                    timer1 = 0;
+                    positionTimer = 0;
                 }
             }
             else

@@ -151,9 +151,8 @@ public class SocketIOComponent : MonoBehaviour
             {
 
                 punishmentCard = new PunishmentCard();
-                var d = request.downloadHandler.text;
-                Debug.Log(d);
-                var t = d;
+                var t = request.downloadHandler.text;
+                Debug.Log(t);
                 var start = 1;
                 var index = t.IndexOf("},{");
                 if (index == -1)
@@ -492,8 +491,7 @@ public class SocketIOComponent : MonoBehaviour
                 notificationPanel.SetActive(true);
                 {
                     notifs.Clear();
-                    var d = request.downloadHandler.text;
-                    var t = d;
+                    var t = request.downloadHandler.text;
                     var start = 1;
                     var index = t.IndexOf("},{");
                     if (index == -1)
@@ -590,8 +588,7 @@ public class SocketIOComponent : MonoBehaviour
                 loadingWardrope.SetActive(false);
                 {
 
-                    var d = request.downloadHandler.text;
-                    var t = d;
+                    var t = request.downloadHandler.text;
                     var start = 1;
                     var index = t.IndexOf("},{");
                     if (index == -1)
@@ -705,8 +702,7 @@ public class SocketIOComponent : MonoBehaviour
                 Debug.Log(request.downloadHandler.text);
                 {
 
-                    var d = request.downloadHandler.text;
-                    var t = d;
+                    var t = request.downloadHandler.text;
                     var start = 1;
                     var index = t.IndexOf("},{");
                     if (index == -1)
@@ -1067,7 +1063,7 @@ public class SocketIOComponent : MonoBehaviour
     }
     string ParseJson(SocketIOEvent ev)
     {
-        return ev.Data[0].ToString().Trim().Trim();
+        return ev.Data[0].ToString().Trim();
     }
     public void resetRooms()
     {
