@@ -55,7 +55,7 @@ namespace Game.Tests
             Assert.True(Active("Canvas/MainMenu"));
             Do("call SocketIOComponent.retry");
             Assert.True(Until(() => Active("Notifications/News")));
-            // Fetched again, the two news come once more, not with the first fetch's.
+            // Fetched again, the list is read afresh: two more cards beside the first fetch's two, not four.
             Assert.Equal(4, Find("News/Content").transform.childCount);
         }
 
